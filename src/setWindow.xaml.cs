@@ -5,7 +5,7 @@ using Microsoft.Win32;
 using System.Windows.Input;
 using System.Windows.Threading;
 using System.Windows.Controls;
-using PowersaveII.OzelDurumlar;
+using static PowersaveII.OzelDurumlar;
 using System.Globalization;
 using System.Resources;
 using System.Xml;
