@@ -1576,9 +1576,12 @@ namespace PowersaveII
                 return;
             }
 
+            SorguDurdur();
+            // A Background-priority call from the UI thread runs a nested frame, so the worker's
+            // Invoke calls and its completion, which clears IsBusy, get to run.
             while (worker.IsBusy)
             {
-                SorguDurdur();
+                uiDispatcher.Invoke(DispatcherPriority.Background, (Action)(() => { }));
             }
 
             if (Data.tcpSettings.cnnTCP)
@@ -1832,8 +1835,9 @@ namespace PowersaveII
             else
             {
                 Metodlar.AlertGoster(rm.GetString("msgSettingsError", ci), Brushes.DarkRed, this);
-                // On timeout, polling returns to the selected tab instead of 99.
+                // On timeout, polling returns to the selected tab instead of 99, with its pause.
                 aktifTab = tcRapidus.SelectedIndex;
+                Data.sorguSettings.sorguDurdur = false;
             }
         }
 
@@ -3026,7 +3030,7 @@ namespace PowersaveII
                                 OpenCnn(true);
                             }
 
-                            aktifTab = tcRapidus.SelectedIndex;
+                            this.aktifTab = tcRapidus.SelectedIndex;
                             DeviceSettings.IsEnabled = false;
                             Arsiv.IsEnabled = false;
                             lblStatus.Text = rwd.modbusStatus;

@@ -408,11 +408,9 @@ namespace PowersaveII
 
             if (Data.tcpSettings.cnnTCP)
             {
-                var buffer = new byte[4];
-                buffer[0] = 0x00;
-                buffer[1] = 0x00;
-                buffer[2] = 0x00;
-                buffer[3] = 0x01;
+                // Big-endian, as in WriteRegisters.
+                var buffer = BitConverter.GetBytes(val);
+                Array.Reverse(buffer);
 
                 ushort transId = 7;
                 sw.Start();

@@ -35,7 +35,7 @@ namespace PowersaveII
 
         int degisenBaudRate;
         byte degisenSlaveID;
-        int degisenParite;
+        int degisenParite = -1;
         bool ayarlarDegisti;
         bool editMode;
 
@@ -70,6 +70,10 @@ namespace PowersaveII
             {
                 if (EditSettings.IsEnabled == true)
                 {
+                    if (mWin != null)
+                    {
+                        mWin.aktifTab = mWin.tcRapidus.SelectedIndex;
+                    }
                     this.Hide();
                 }
             }
