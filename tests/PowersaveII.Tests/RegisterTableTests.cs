@@ -51,14 +51,19 @@ namespace PowersaveII.Tests
             return Enumerable.Range(0, miktar / 2).Select(k => Utils.strAdres((ushort)(adres + 2 * k))).ToList();
         }
 
+        /// <summary>The records of a resource, read as the program reads them.</summary>
+        private static List<XmlElement> Tablo(string kaynak)
+        {
+            XmlDocument doc = new XmlDocument();
+            doc.LoadXml((string)typeof(Properties.Resources).GetProperty(kaynak, BindingFlags.Static | BindingFlags.NonPublic).GetValue(null));
+            return doc.SelectNodes("/monalyzer/record").Cast<XmlElement>().ToList();
+        }
+
         private static List<XmlElement> Kayitlar(string model, string kaynak)
         {
             Data.portSettings.deviceModel = model;
             OzelDurumlar.Getir();
-            string xml = (string)typeof(Properties.Resources).GetProperty(kaynak, BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
-            XmlDocument doc = new XmlDocument();
-            doc.LoadXml(xml);
-            return doc.SelectNodes("/monalyzer/record").Cast<XmlElement>().ToList();
+            return Tablo(kaynak);
         }
 
         /// <summary>A list's cells in the order the program sorts them, Sira as text.</summary>
@@ -192,10 +197,7 @@ namespace PowersaveII.Tests
         [InlineData("kaynak_alarm_durum", "Alarm_Durum")]
         public void AlarmTablesHavePlainUniqueKeys(string kaynak, string anahtar)
         {
-            string xml = (string)typeof(Properties.Resources).GetProperty(kaynak, BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
-            XmlDocument doc = new XmlDocument();
-            doc.LoadXml(xml);
-            List<XmlElement> kayitlar = doc.SelectNodes("/monalyzer/record").Cast<XmlElement>().ToList();
+            List<XmlElement> kayitlar = Tablo(kaynak);
             Assert.NotEmpty(kayitlar);
             // The program looks keys up as a double's text, so "5", never "05".
             foreach (XmlElement x in kayitlar)
