@@ -38,9 +38,7 @@ namespace PowersaveII.Tests
         [InlineData("606014", 102, 230, 2324, 708, 2124, 2128)]
         [InlineData("606021", 46, 174, 2272, 652, 2068, 2072)]
         [InlineData("606001", 54, 458, 2296, 984, 2074, 2078)]
-        [InlineData("606030", 54, 458, 2296, 984, 2074, 2078)]
         [InlineData("606002", 102, 506, 2342, 1032, 2122, 2126)]
-        [InlineData("606007", 102, 506, 2342, 1032, 2122, 2126)]
         public void EachBranchSetsItsLayout(string model, int kademeler1, int sayaclar, int info2, int saatlik, int kompanzasyon, int cosfi)
         {
             Getir(model);

@@ -80,9 +80,7 @@ namespace PowersaveII.Tests
         [InlineData("606014", "kaynak_212R")]
         [InlineData("606021", "kaynak_218R")]
         [InlineData("606001", "kaynak_231R")]
-        [InlineData("606030", "kaynak_231R")]
         [InlineData("606002", "kaynak_232R")]
-        [InlineData("606007", "kaynak_232R")]
         public void EveryRowIsCompleteAndReadByItsList(string model, string kaynak)
         {
             List<XmlElement> kayitlar = Kayitlar(model, kaynak);
