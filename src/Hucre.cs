@@ -22,11 +22,11 @@ namespace PowersaveII
         }
 
         private string adres, sira, grup, tip, readWriteDurum, birimOzel, altLimit, ustLimit, ustLimitOzel;
-        private string register, birim, birimDefault, deger, model;
+        private string register, birim, birimDefault, deger, stringDeger_, stringEditDeger_ = string.Empty, model;
         private string kademe, kademeNo, kademeOran, kademeAnahtarSayisi, kademeCalismaSuresi, kademeGucu = "0";
         private string kademeTipi, kademeOngorulenDeger, bos1, bos3;
-        private bool readWrite, bayrak;
-        private double comboDeger;
+        private bool readWrite, rwEditDurum_, bayrak;
+        private double doubleDeger_, editDeger_ = -1, comboDeger;
         private List<string> comboListe = new List<string>();
         private int bitIndeks, bosOnde;
         private bool[] bits = new bool[32];
@@ -42,7 +42,6 @@ namespace PowersaveII
         /// <summary>True while the cell is in edit mode.</summary>
         public bool ReadWrite { get { return readWrite; } set { Ayarla(ref readWrite, value); } }
         public bool rwEditDurum { get { return rwEditDurum_; } set { Ayarla(ref rwEditDurum_, value); } }
-        private bool rwEditDurum_;
         public string BirimOzel { get { return birimOzel; } set { Ayarla(ref birimOzel, value); } }
         public string AltLimit { get { return altLimit; } set { Ayarla(ref altLimit, value); } }
         public string UstLimit { get { return ustLimit; } set { Ayarla(ref ustLimit, value); } }
@@ -52,15 +51,11 @@ namespace PowersaveII
         public string BirimDefault { get { return birimDefault; } set { Ayarla(ref birimDefault, value); } }
         public string Deger { get { return deger; } set { Ayarla(ref deger, value); } }
         public double doubleDeger { get { return doubleDeger_; } set { Ayarla(ref doubleDeger_, value); } }
-        private double doubleDeger_;
         /// <summary>-1 until the user enters a value.</summary>
         public double editDeger { get { return editDeger_; } set { Ayarla(ref editDeger_, value); } }
-        private double editDeger_ = -1;
         public string stringDeger { get { return stringDeger_; } set { Ayarla(ref stringDeger_, value); } }
-        private string stringDeger_;
         /// <summary>Empty until the user enters a text.</summary>
         public string stringEditDeger { get { return stringEditDeger_; } set { Ayarla(ref stringEditDeger_, value); } }
-        private string stringEditDeger_ = string.Empty;
         public double ComboDeger { get { return comboDeger; } set { Ayarla(ref comboDeger, value); } }
         public List<string> ComboListe { get { return comboListe; } set { Ayarla(ref comboListe, value); } }
         public string Model { get { return model; } set { Ayarla(ref model, value); } }
