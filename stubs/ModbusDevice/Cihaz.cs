@@ -85,8 +85,10 @@ namespace ModbusDevice
                         new Thread(() => Hizmet(istemci)) { IsBackground = true }.Start();
                     }
                 }
+                // Durdur ends the loop: Accept then throws, or refuses with "not listening".
                 catch (SocketException) { }
                 catch (ObjectDisposedException) { }
+                catch (InvalidOperationException) { }
             }) { IsBackground = true }.Start();
             return ((IPEndPoint)dinleyici.LocalEndpoint).Port;
         }
