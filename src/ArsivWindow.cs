@@ -13,6 +13,7 @@ using System.Windows.Input;
 using System.Windows.Media;
 using Microsoft.Office.Interop.Excel;
 using Button = System.Windows.Controls.Button;
+using Range = Microsoft.Office.Interop.Excel.Range;
 using Window = System.Windows.Window;
 
 namespace PowersaveII
@@ -192,9 +193,10 @@ namespace PowersaveII
                 Microsoft.Office.Interop.Excel.Application xlApp = new Microsoft.Office.Interop.Excel.Application();
                 Workbook xlWorkBook = xlApp.Workbooks.Add(XlSheetType.xlWorksheet);
                 Worksheet xlWorkSheet = (Worksheet)xlWorkBook.ActiveSheet;
-                xlWorkSheet.get_Range("a1", "e1").EntireRow.Font.Bold = true;
+                Range xlMyRange = xlWorkSheet.get_Range("a1", "e1");
+                xlMyRange.EntireRow.Font.Bold = true;
                 // Text format keeps the values as the list shows them.
-                xlWorkSheet.get_Range("a1", "e1").EntireColumn.NumberFormat = "@";
+                xlMyRange.EntireColumn.NumberFormat = "@";
 
                 for (int c = 0; c < gvArsiv.Columns.Count; c++)
                     xlWorkSheet.Cells[1, c + 1] = gvArsiv.Columns[c].Header;

@@ -66,6 +66,9 @@ namespace PowersaveII.Tests
             return Tablo(kaynak);
         }
 
+        /// <summary>The keys of the double counters, four registers each.</summary>
+        private static List<string> Ciftler() => Enumerable.Range(0, S.DOUBLE_SAYACLAR_MIKTAR / 4).Select(k => Utils.strAdres((ushort)(S.DOUBLE_SAYACLAR_ADRES + 4 * k))).ToList();
+
         /// <summary>A list's cells in the order the program sorts them, Sira as text.</summary>
         private static List<XmlElement> Liste(List<XmlElement> kayitlar, string ad, string alan = "Bolum") =>
             kayitlar.Where(x => x[alan].InnerText == ad).OrderBy(x => x["Sira"].InnerText, StringComparer.Ordinal).ToList();
@@ -87,7 +90,7 @@ namespace PowersaveII.Tests
             Assert.NotEmpty(kayitlar);
             Assert.Equal(kayitlar.Count, kayitlar.Select(x => x["Adres"]?.InnerText).Distinct().Count());
             string[] stringler = { Utils.strAdres(S.TEMEL_AYARLAR_STRING1_ADRES), Utils.strAdres(S.TEMEL_AYARLAR_STRING2_ADRES) };
-            List<string> ciftler = Enumerable.Range(0, S.DOUBLE_SAYACLAR_MIKTAR / 4).Select(k => Utils.strAdres((ushort)(S.DOUBLE_SAYACLAR_ADRES + 4 * k))).ToList();
+            List<string> ciftler = Ciftler();
 
             foreach (XmlElement x in kayitlar)
             {
@@ -169,7 +172,7 @@ namespace PowersaveII.Tests
             }
 
             // Sorgula writes the double counters at positions 0 and 7 of both counter lists.
-            List<string> ciftler = Enumerable.Range(0, S.DOUBLE_SAYACLAR_MIKTAR / 4).Select(k => Utils.strAdres((ushort)(S.DOUBLE_SAYACLAR_ADRES + 4 * k))).ToList();
+            List<string> ciftler = Ciftler();
             foreach (string ad in new[] { "lvSayaclar1", "lvSayaclar2" })
             {
                 List<XmlElement> liste = Liste(kayitlar, ad);
