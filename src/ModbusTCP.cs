@@ -7,7 +7,7 @@ namespace PowersaveII
     /// <summary>
     /// Modbus TCP client under Modbus and RapidusRWD: holding-register read (FC3), multiple
     /// register write (FC16) and file-record read (FC20, reference type 6). A failed request
-    /// returns false (a failed read also leaves values null) and raises OnException with the
+    /// returns false (a failed read leaves values as they were) and raises OnException with the
     /// device's exception code, or with 20 for a short reply, 253 when not connected, 254 when
     /// the link was lost and 255 on a response timeout. Uses no WPF type.
     /// </summary>
@@ -32,6 +32,8 @@ namespace PowersaveII
         private TcpClient client;
         private NetworkStream stream;
         private readonly object kilit = new object();
+        /// <summary>Transaction id of the last request on the wire.</summary>
+        private ushort sira;
 
         public bool connected
         {
@@ -105,10 +107,7 @@ namespace PowersaveII
             }
             byte[] cevap = Gonder(id, unit, pdu, ilkVeri + adet * 2);
             if (cevap == null)
-            {
-                values = null;
                 return false;
-            }
             values = new ushort[adet];
             for (int i = 0; i < adet; i++)
                 values[i] = (ushort)(cevap[ilkVeri + 2 * i] << 8 | cevap[ilkVeri + 2 * i + 1]);
@@ -131,12 +130,10 @@ namespace PowersaveII
                 {
                     try
                     {
-                        // A reply that came after an earlier timeout is dropped here.
-                        while (stream.DataAvailable)
-                            stream.ReadByte();
+                        sira++;
                         byte[] istek = new byte[7 + pdu.Length];
-                        istek[0] = (byte)(id >> 8);
-                        istek[1] = (byte)id;
+                        istek[0] = (byte)(sira >> 8);
+                        istek[1] = (byte)sira;
                         istek[4] = (byte)((pdu.Length + 1) >> 8);
                         istek[5] = (byte)(pdu.Length + 1);
                         istek[6] = unit;
@@ -145,9 +142,14 @@ namespace PowersaveII
                         stream.ReadTimeout = timeout;
                         stream.Write(istek, 0, istek.Length);
 
-                        byte[] baslik = Al(7);
+                        byte[] baslik, cevapPdu;
                         // The MBAP length counts the unit byte, which is the header's last.
-                        byte[] cevapPdu = Al((baslik[4] << 8 | baslik[5]) - 1);
+                        // A reply to an earlier request, come after its timeout, is skipped.
+                        do
+                        {
+                            baslik = Al(7);
+                            cevapPdu = Al((baslik[4] << 8 | baslik[5]) - 1);
+                        } while ((baslik[0] << 8 | baslik[1]) != sira);
                         if (cevapPdu.Length >= 2 && cevapPdu[0] == (pdu[0] | 0x80))
                             hata = cevapPdu[1];
                         else if (cevapPdu.Length < beklenen || cevapPdu[0] != pdu[0])

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Net;
 using System.Net.Sockets;
+using System.Threading.Tasks;
 using ModbusDevice;
 using Xunit;
 
@@ -65,13 +66,13 @@ namespace PowersaveII.Tests
         public void ExceptionReplyReachesOnException()
         {
             modbus.connect("127.0.0.1", port, true, 1000);
-            ushort[] values = new ushort[2];
+            // A failed read leaves the caller's buffer as it was: RapidusRWD decodes it.
+            ushort[] buffer = new ushort[2], values = buffer;
             Assert.False(modbus.ReadHoldingRegister(1, 1, 65535, 2, ref values));
-            Assert.Null(values);
+            Assert.Same(buffer, values);
             // A file record past the last one is an illegal data address too.
-            values = new ushort[2];
             Assert.False(modbus.ReadFileRecords(9, 1, 1, 9999, 2, ref values));
-            Assert.Null(values);
+            Assert.Same(buffer, values);
             Assert.Equal(new byte[] { 2, 2 }, hatalar);
         }
 
@@ -104,15 +105,54 @@ namespace PowersaveII.Tests
             try
             {
                 modbus.connect("127.0.0.1", (ushort)((IPEndPoint)sessiz.LocalEndpoint).Port, true, 1000);
-                ushort[] values = new ushort[2];
+                ushort[] buffer = new ushort[2], values = buffer;
                 Assert.False(modbus.ReadHoldingRegister(1, 1, 0, 2, ref values));
-                Assert.Null(values);
+                Assert.Same(buffer, values);
                 Assert.Equal(new byte[] { 255 }, hatalar);
                 Assert.True(modbus.connected);
             }
             finally
             {
                 sessiz.Stop();
+            }
+        }
+
+        [Fact]
+        public void ReplyAfterTimeoutIsNotTakenForTheNextRequest()
+        {
+            cihaz.Ayarla("0=65537");
+            cihaz.Ayarla("2=131074");
+            var gec = new TcpListener(IPAddress.Loopback, 0);
+            gec.Start();
+            try
+            {
+                modbus.connect("127.0.0.1", (ushort)((IPEndPoint)gec.LocalEndpoint).Port, true, 1000);
+                // The peer answers the first request only once the second has come, both with
+                // the transaction id each came with.
+                Task es = Task.Run(() =>
+                {
+                    using TcpClient baglanti = gec.AcceptTcpClient();
+                    NetworkStream akis = baglanti.GetStream();
+                    byte[][] istekler = { new byte[12], new byte[12] };
+                    foreach (byte[] istek in istekler)
+                        akis.ReadExactly(istek);
+                    foreach (byte[] istek in istekler)
+                    {
+                        byte[] pdu = cihaz.Cevapla(istek[7..]);
+                        byte[] cevap = [istek[0], istek[1], 0, 0, 0, (byte)(pdu.Length + 1), istek[6], .. pdu];
+                        akis.Write(cevap);
+                    }
+                });
+                ushort[] values = null;
+                Assert.False(modbus.ReadHoldingRegister(1, 1, 0, 2, ref values));
+                Assert.True(modbus.ReadHoldingRegister(1, 1, 2, 2, ref values));
+                Assert.Equal(new ushort[] { 2, 2 }, values);
+                Assert.Equal(new byte[] { 255 }, hatalar);
+                es.Wait();
+            }
+            finally
+            {
+                gec.Stop();
             }
         }
     }
