@@ -88,6 +88,8 @@ namespace PowersaveII
 
             lblBaslik.MouseDown += (s, e) => { if (e.LeftButton == MouseButtonState.Pressed) DragMove(); };
             KeyDown += (s, e) => { if (e.Key == Key.Escape) Close(); };
+            // MainWindow polls again once this window closes, so it stays open while downloading.
+            Closing += (s, e) => e.Cancel = workerWait.IsBusy;
             Loaded += ArsivWindow_Loaded;
             btnArsivAl.Click += BtnArsivAl_Click;
             btnExcelAktar.Click += (s, e) => ExcelExport();
@@ -126,8 +128,6 @@ namespace PowersaveII
             ww = new waitWindow { Owner = this };
             ww.progWait.Visibility = Visibility.Visible;
             ww.lblwaitMessage.Text = rm.GetString("msgWait", ci);
-            // Escape closes the wait window; a download still running then stops.
-            ww.Closed += (s, a) => { if (workerWait.IsBusy) workerWait.CancelAsync(); };
             ww.Show();
             workerWait.RunWorkerAsync();
         }
