@@ -1750,7 +1750,7 @@ namespace PowersaveII
 
                     while (i < forlimit)
                     {
-                        uiDispatcher.Invoke((Action)(() =>
+                        uiDispatcher.Invoke(DispatcherPriority.Background, (Action)(() =>
                         {
                             Thread.Sleep(1);
                             i++;
@@ -1797,7 +1797,7 @@ namespace PowersaveII
             // clears sorguBekle once every settings block has been read.
             while (sorguBekle && i < forlimit)
             {
-                uiDispatcher.Invoke((Action)(() =>
+                uiDispatcher.Invoke(DispatcherPriority.Background, (Action)(() =>
                 {
                     Thread.Sleep(1);
                     i++;
@@ -1984,7 +1984,7 @@ namespace PowersaveII
 
             while (i < forlimit)
             {
-                uiDispatcher.Invoke((Action)(() =>
+                uiDispatcher.Invoke(DispatcherPriority.Background, (Action)(() =>
                 {
                     Thread.Sleep(1);
                     i++;
