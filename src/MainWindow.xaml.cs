@@ -2023,12 +2023,11 @@ namespace PowersaveII
         /// </summary>
         private void ExcelExport()
         {
+            // CurrentCulture is en-US for the Excel calls only; the thread's own is restored after.
+            CultureInfo kultur = Thread.CurrentThread.CurrentCulture;
             try
             {
                 int j = 0;
-                // CurrentCulture is switched before any Excel call and is not restored here. Later
-                // culture-dependent parsing on the UI thread, such as Convert.ToSingle in
-                // FillKademe, therefore uses en-US.
                 Thread.CurrentThread.CurrentCulture = new CultureInfo("en-US");
                 Microsoft.Office.Interop.Excel.Application xlApp = new Microsoft.Office.Interop.Excel.Application();
                 Workbook xlWorkBook = xlApp.Workbooks.Add(XlSheetType.xlWorksheet);
@@ -2052,6 +2051,7 @@ namespace PowersaveII
                 // Headers B to E take the Register texts of the first four cells of
                 // lvAlarmDurumlari1 in view order. These must be the datetime, alarm_id,
                 // alarm_durum and float2 cells of one record.
+                view.MoveCurrentToFirst();
                 for (int hucreAdet = 2; hucreAdet < 6; hucreAdet++)
                 {
                     Hucre h = (Hucre)view.CurrentItem;
@@ -2146,6 +2146,10 @@ namespace PowersaveII
             catch (Exception er)
             {
                 MessageBox.Show(er.Message, rm.GetString("Caution", ci), MessageBoxButton.OK, MessageBoxImage.Warning);
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = kultur;
             }
         }
 
