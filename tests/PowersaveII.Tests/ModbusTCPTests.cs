@@ -118,7 +118,7 @@ namespace PowersaveII.Tests
         }
 
         [Fact]
-        public void ReplyAfterTimeoutIsNotTakenForTheNextRequest()
+        public async Task ReplyAfterTimeoutIsNotTakenForTheNextRequest()
         {
             cihaz.Ayarla("0=65537");
             cihaz.Ayarla("2=131074");
@@ -148,7 +148,7 @@ namespace PowersaveII.Tests
                 Assert.True(modbus.ReadHoldingRegister(1, 1, 2, 2, ref values));
                 Assert.Equal(new ushort[] { 2, 2 }, values);
                 Assert.Equal(new byte[] { 255 }, hatalar);
-                es.Wait();
+                await es;
             }
             finally
             {
