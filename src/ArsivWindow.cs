@@ -153,7 +153,8 @@ namespace PowersaveII
                     return;
                 }
                 int parca = (int)Math.Min(PARCA, adet - n);
-                rwd.ReadFileSettings(dosya, (ushort)(n * KAYIT_UZUNLUGU), (byte)(parca * KAYIT_UZUNLUGU));
+                if (!rwd.ReadFileSettings(dosya, (ushort)(n * KAYIT_UZUNLUGU), (byte)(parca * KAYIT_UZUNLUGU)))
+                    throw new InvalidOperationException(rwd.modbusStatus);
                 for (int j = 0; j < parca; j++)
                 {
                     int k = j * 4 * 2;

@@ -1245,9 +1245,9 @@ namespace PowersaveII
                 if (sorgulandi == true || h.KademeNo != "")
                 {
                     // KADEME_SAYISI_218R is set to 9 or 7 whenever a connection opens. BitIndeks
-                    // is zero-based, so with 7 the cells with BitIndeks 0 to 7 (labels S1 to S8)
+                    // is zero-based, so with 7 the cells with BitIndeks 0 to 6 (labels S1 to S7)
                     // stay, and the rest are blanked.
-                    if (Data.portSettings.deviceModel == "606021" && h.BitIndeks > OzelDurumlar.Sabitler.KADEME_SAYISI_218R)
+                    if (Data.portSettings.deviceModel == "606021" && h.BitIndeks >= OzelDurumlar.Sabitler.KADEME_SAYISI_218R)
                     {
                         h.KademeNo = "";
                         h.Kademe = "000";
@@ -1629,6 +1629,7 @@ namespace PowersaveII
             Metodlar.StatusBarReset(this);
             btnEnglish.IsEnabled = true;
             btnSpanish.IsEnabled = true;
+            btnRusca.IsEnabled = true;
             uiDispatcher.Invoke((Action)(() => { setWin.AyarlarEkranTazele(); }));
         }
 
@@ -2375,6 +2376,7 @@ namespace PowersaveII
                 rwd.timeout = Data.tcpSettings.resTimeout;
 
                 rwd.connect(Data.tcpSettings.ipAdresi, Data.tcpSettings.port_tcp, true, Data.tcpSettings.cnnTimeout);
+                rwd.OnException -= modbusTCP_OnException;
                 rwd.OnException += modbusTCP_OnException;
 
                 Metodlar.BaglantiGorunum(true, false, this);

@@ -239,7 +239,7 @@ namespace PowersaveII
                         OzelDurumlar.Sabitler.KADEME_AYARLARI_ADRES = 38;
                         OzelDurumlar.Sabitler.KADEME_AYARLARI_MIKTAR = 70;
                         OzelDurumlar.Sabitler.KOMPANZASYON_AYARLARI_ADRES = 32;
-                        OzelDurumlar.Sabitler.KOMPANZASYON_AYARLARI_MIKTAR = 74;
+                        OzelDurumlar.Sabitler.KOMPANZASYON_AYARLARI_MIKTAR = 6;
                         OzelDurumlar.Sabitler.ALARM_AYARLARI1_ADRES = 124;
                         OzelDurumlar.Sabitler.ALARM_AYARLARI2_ADRES = 174;
                         OzelDurumlar.Sabitler.ALARM_AYARLARI1_MIKTAR = 50;

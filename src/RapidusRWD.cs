@@ -68,12 +68,17 @@ namespace PowersaveII
             {
                 ushort transID = 1;
                 sw.Start();
-                // The TCP path retries until the read succeeds or SORGU_BEKLEME_SURESI passes. It
-                // has no failure return, so decoding below runs on whatever values holds.
+                // The TCP path retries until the read succeeds, or fails like the serial one once
+                // SORGU_BEKLEME_SURESI passes.
                 while(!ReadHoldingRegister(transID, Data.tcpSettings.slaveID_tcp, startAdres, recordCount, ref values))
                 {
                     if (sw.ElapsedMilliseconds > SORGU_BEKLEME_SURESI)
-                        break;
+                    {
+                        sw.Reset();
+                        modbusStatus = statusOk0x;
+                        statusColor = System.Windows.Media.Brushes.Red;
+                        return false;
+                    }
                 }
                 sw.Reset();
             }
@@ -144,7 +149,12 @@ namespace PowersaveII
                 while (!ReadHoldingRegister(transID, Data.tcpSettings.slaveID_tcp, startAdres, recordCount, ref values))
                 {
                     if (sw.ElapsedMilliseconds > SORGU_BEKLEME_SURESI)
-                        break;
+                    {
+                        sw.Reset();
+                        modbusStatus = statusOk0x;
+                        statusColor = System.Windows.Media.Brushes.Red;
+                        return false;
+                    }
                 }
                 sw.Reset();
             }
@@ -218,7 +228,12 @@ namespace PowersaveII
                 while (!ReadHoldingRegister(transID, Data.tcpSettings.slaveID_tcp, startAdres, recordCount, ref values))
                 {
                     if (sw.ElapsedMilliseconds > SORGU_BEKLEME_SURESI)
-                        break;
+                    {
+                        sw.Reset();
+                        modbusStatus = statusOk0x;
+                        statusColor = System.Windows.Media.Brushes.Red;
+                        return false;
+                    }
                 }
                 sw.Reset();
             }
@@ -281,7 +296,12 @@ namespace PowersaveII
                 while (!WriteMultipleRegister(transID, Data.tcpSettings.slaveID_tcp, setAdres, buffer))
                 {
                     if (sw.ElapsedMilliseconds > SORGU_BEKLEME_SURESI)
-                        break;
+                    {
+                        sw.Reset();
+                        modbusStatus = statusOk0x;
+                        statusColor = System.Windows.Media.Brushes.Red;
+                        return false;
+                    }
                 }
                 sw.Reset();
             }
@@ -336,7 +356,12 @@ namespace PowersaveII
                 while (!WriteMultipleRegister(transID, Data.tcpSettings.slaveID_tcp, setAdres, buffer))
                 {
                     if (sw.ElapsedMilliseconds > SORGU_BEKLEME_SURESI)
-                        break;
+                    {
+                        sw.Reset();
+                        modbusStatus = statusOk0x;
+                        statusColor = System.Windows.Media.Brushes.Red;
+                        return false;
+                    }
                 }
                 sw.Reset();
             }
@@ -378,7 +403,12 @@ namespace PowersaveII
                 while (!WriteMultipleRegister(transId, Data.tcpSettings.slaveID_tcp, OzelDurumlar.Sabitler.SAVE_CONFIG, buffer))
                 {
                     if (sw.ElapsedMilliseconds > SORGU_BEKLEME_SURESI)
-                        break;
+                    {
+                        sw.Reset();
+                        modbusStatus = statusOk0x;
+                        statusColor = System.Windows.Media.Brushes.Red;
+                        return false;
+                    }
                 }
                 sw.Reset();
             }
@@ -417,7 +447,12 @@ namespace PowersaveII
                 while (!WriteMultipleRegister(transId, Data.tcpSettings.slaveID_tcp, setAdres, buffer))
                 {
                     if (sw.ElapsedMilliseconds > SORGU_BEKLEME_SURESI)
-                        break;
+                    {
+                        sw.Reset();
+                        modbusStatus = statusOk0x;
+                        statusColor = System.Windows.Media.Brushes.Red;
+                        return false;
+                    }
                 }
                 sw.Reset();
             }
@@ -461,7 +496,12 @@ namespace PowersaveII
                     while (!WriteMultipleRegister(transId, Data.tcpSettings.slaveID_tcp, OzelDurumlar.Sabitler.SAVE_RESET, buffer))
                     {
                         if (sw.ElapsedMilliseconds > SORGU_BEKLEME_SURESI)
-                            break;
+                        {
+                            sw.Reset();
+                            modbusStatus = statusOk0x;
+                            statusColor = System.Windows.Media.Brushes.Red;
+                            return false;
+                        }
                     }
                     sw.Reset();
                 }
@@ -494,7 +534,12 @@ namespace PowersaveII
                 while(!ReadHoldingRegister(transId, Data.tcpSettings.slaveID_tcp, OzelDurumlar.Sabitler.AYAR_KORUMASI_ADRESI, 2, ref password))
                 {
                     if (sw.ElapsedMilliseconds > SORGU_BEKLEME_SURESI)
-                        break;
+                    {
+                        sw.Reset();
+                        modbusStatus = statusOk0x;
+                        statusColor = System.Windows.Media.Brushes.Red;
+                        return false;
+                    }
                 }
                 sw.Reset();
                 // The setting sits in the low word of the two registers; the high word is ignored.
@@ -543,7 +588,12 @@ namespace PowersaveII
                 while (!WriteMultipleRegister(transID, Data.tcpSettings.slaveID_tcp, OzelDurumlar.Sabitler.AYAR_KORUMASI_ADRESI, buffer))
                 {
                     if (sw.ElapsedMilliseconds > SORGU_BEKLEME_SURESI)
-                        break;
+                    {
+                        sw.Reset();
+                        modbusStatus = statusOk0x;
+                        statusColor = System.Windows.Media.Brushes.Red;
+                        return false;
+                    }
                 }
                 sw.Reset();
             }
@@ -592,20 +642,26 @@ namespace PowersaveII
             {
                 ushort transID = 9;
                 sw.Start();
-                // values is non-null on entry, so this loops again only if a failed call also
-                // leaves values null.
-                while (!ReadFileRecords(transID, Data.tcpSettings.slaveID_tcp, fileNumber, startAdres, recordCount, ref values) && values == null)
+                while (!ReadFileRecords(transID, Data.tcpSettings.slaveID_tcp, fileNumber, startAdres, recordCount, ref values))
                 {
                     if (sw.ElapsedMilliseconds > SORGU_BEKLEME_SURESI)
-                        break;
+                    {
+                        sw.Reset();
+                        modbusStatus = statusOk0x;
+                        statusColor = System.Windows.Media.Brushes.Red;
+                        return false;
+                    }
                 }
                 sw.Reset();
             }
             else
             {
-                // The serial result is not checked; decoding and the success status follow either
-                // way.
-                SendFc20_FileSettings(Data.portSettings.slaveID, fileNumber, startAdres, recordCount, ref values);
+                if (!SendFc20_FileSettings(Data.portSettings.slaveID, fileNumber, startAdres, recordCount, ref values))
+                {
+                    modbusStatus = statusOk0x;
+                    statusColor = System.Windows.Media.Brushes.Red;
+                    return false;
+                }
             }
 
             for (int i = 0; i < recordCount; i += 2)

@@ -303,7 +303,8 @@ namespace PowersaveII
                 sTemp = liste.SelectedItem.ToString().Substring(0, 6);
             }
 
-            ImageDevice.Source = new BitmapImage(new Uri("/PowersaveII;component/images/model/" + sTemp + ".jpg", UriKind.Relative));
+            // An empty selection has no model picture, so the image is cleared.
+            ImageDevice.Source = sTemp == string.Empty ? null : new BitmapImage(new Uri("/PowersaveII;component/images/model/" + sTemp + ".jpg", UriKind.Relative));
 
             ChangeCheck();
 

@@ -196,9 +196,10 @@ namespace PowersaveII
                                 mWin.OpenCnnTCP(false);
                                 mWin.PortDurumuGoster();
                             }
-                            // Polls the active tab every 1 ms until it answers. There is no retry
-                            // cap, so the dialog stays here while the meter is silent.
-                            while (mWin.Sorgula(mWin.aktifTab, false) == false)
+                            // Polls the active tab every 1 ms until it answers, at most 10
+                            // times, so a silent meter cannot hold the dialog here.
+                            int deneme = 0;
+                            while (mWin.Sorgula(mWin.aktifTab, false) == false && ++deneme < 10)
                                 Thread.Sleep(1);
                         }
                         else
@@ -216,7 +217,8 @@ namespace PowersaveII
                                 mWin.OpenCnn(false);
                                 mWin.PortDurumuGoster();
                             }
-                            while (mWin.Sorgula(mWin.aktifTab, false) == false)
+                            int deneme = 0;
+                            while (mWin.Sorgula(mWin.aktifTab, false) == false && ++deneme < 10)
                                 Thread.Sleep(1);
                         }
                         waitWin.Close();

@@ -105,6 +105,10 @@ namespace PowersaveII
                         Metodlar.StatusBarAlert(rm.GetString("msgResetError", ci), Brushes.DarkRed, Brushes.LightCoral, mWin, null);
                     }
                 }
+                else
+                {
+                    Metodlar.StatusBarAlert(rm.GetString("msgResetError", ci), Brushes.DarkRed, Brushes.LightCoral, mWin, null);
+                }
                 // Closed on every path once the operator has confirmed, including when ResetValues
                 // fails.
                 waitWin.Close();
@@ -151,8 +155,7 @@ namespace PowersaveII
 
         /// <summary>
         /// Returns true when the meter reports no protection. When yetki is 1, it returns whether
-        /// the password dialog was confirmed. If the read fails or throws, yetki stays 0 and the
-        /// result is true.
+        /// the password dialog was confirmed. If the read fails or throws, the result is false.
         /// </summary>
         public bool AyarKorumaKapat(MainWindow mWin)
         {
@@ -165,7 +168,7 @@ namespace PowersaveII
             }
             catch (Exception)
             {
-
+                return false;
             }
             if (yetki == 1)
             {
@@ -187,6 +190,7 @@ namespace PowersaveII
         private bool ResetValues()
         {
             byte unitAdress = Convert.ToByte(Data.portSettings.slaveID);
+            defaultPortSettings = false;
             if (AyarKorumaKapat(mWin) == false)
                 return false;
             if (chk41001.IsChecked == true)

@@ -810,7 +810,6 @@ namespace PowersaveII
                 SaveChanges.Focus();
                 return;
             }
-            element.doubleDeger = element.ComboDeger;
             e.Handled = true;
         }
 
@@ -1457,6 +1456,7 @@ namespace PowersaveII
                 }
                 catch (Exception exp)
                 {
+                    myXmlTextWriter.Close();
                     Metodlar.AlertGoster(exp.Message, System.Windows.Media.Brushes.DarkRed, this);
                     return;
                 }
@@ -1479,9 +1479,9 @@ namespace PowersaveII
             {
                 XmlDocument xml = new XmlDocument();
                 xml.XmlResolver = null;
-                xml.Load(InputFile);
                 try
                 {
+                    xml.Load(InputFile);
                     if (ModelXMLOku(xml, "/Settings/CihazModeli/Cell") != Data.portSettings.deviceModel)
                     {
                         Metodlar.AlertGoster(rm.GetString("msgDosyaOkuModel", ci), System.Windows.Media.Brushes.DarkRed, this);
@@ -1726,7 +1726,8 @@ namespace PowersaveII
                             if (degisti == false)
                             {
                                 mWin.sorguBekle = true;
-                                while (mWin.sorguBekle == true)
+                                int deneme = 0;
+                                while (mWin.sorguBekle == true && deneme++ < 10)
                                 {
                                     mWin.Sorgula(99, true);
                                 }
@@ -1766,7 +1767,8 @@ namespace PowersaveII
                             FileSettings.IsEnabled = false;
                             ayarlarDegisti = false;
                             mWin.sorguBekle = true;
-                            while (mWin.sorguBekle == true)
+                            int deneme = 0;
+                            while (mWin.sorguBekle == true && deneme++ < 10)
                             {
                                 mWin.Sorgula(99, true);
                             }
@@ -1895,6 +1897,7 @@ namespace PowersaveII
             }
             catch (Exception)
             {
+                return false;
             }
             if (korumadeger == 1)
             {

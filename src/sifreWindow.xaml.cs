@@ -52,8 +52,8 @@ namespace PowersaveII {
 
         private void Window_KeyDown(object sender, KeyEventArgs e) {
 
-            // The owner's own Owner must be MainWindow, or this cast throws.
-            MainWindow main = (MainWindow)Owner.Owner;
+            // The owner is MainWindow itself or a window that MainWindow owns.
+            MainWindow main = Owner as MainWindow ?? (MainWindow)Owner.Owner;
             SlaveID = Convert.ToByte(Data.portSettings.slaveID);
 
             // Digit keys stay unhandled so they reach the password box.
@@ -82,12 +82,13 @@ namespace PowersaveII {
 
                 try {
                     // Acceptance is judged by reading protection back, not by the write result; a
-                    // failed step only shows the device status.
+                    // failed write only shows the device status, a failed read also accepts nothing.
                     if (!main.rwd.AyarKorumaOku(ref AyarKoruma))
                         throw new Exception();
                 }
                 catch (Exception) {
                     Metodlar.AlertGoster(main.rwd.modbusStatus, main.rwd.statusColor, this);
+                    return;
                 }
 
                 if (AyarKoruma == 0) {

@@ -37,6 +37,8 @@ namespace PowersaveII
         public zamanWindow()
         {
             this.InitializeComponent();
+            // However the window closes, the PC-clock timer stops with it.
+            this.Closed += (s, e) => this.TimerSistemSaati.Stop();
         }
 
         private void Window_Loaded(object sender, RoutedEventArgs e)

@@ -30,6 +30,7 @@ namespace PowersaveII.Tests
             Assert.Equal(24, S.KADEMELER1_ADRES);
             Assert.Equal(0, S.SAYACLAR_MIKTAR);
             Assert.Equal(0, S.SAATLIK_ARSIV_ADRES);
+            Assert.Equal(S.KADEME_AYARLARI_ADRES, S.KOMPANZASYON_AYARLARI_ADRES + S.KOMPANZASYON_AYARLARI_MIKTAR);
         }
 
         [Theory]
