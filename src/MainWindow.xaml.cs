@@ -70,14 +70,14 @@ namespace PowersaveII
         /// </summary>
         public bool sorunluOkuma;
         /// <summary>
-        /// Sorgula tab 4 pairs these arrays by index: lvSayaclar1 position arr1[a] gets doubleRegs
-        /// element dbl1[a], and lvSayaclar2 position arr2[a] gets element dbl2[a]. For a = 1, both
-        /// lists use position 7, with elements 1 and 3.
+        /// Sorgula tab 4 pairs these arrays by index: lvSayaclar1 position sayaclar1Sira[a] gets
+        /// doubleRegs element sayaclar1Eleman[a], and lvSayaclar2 position sayaclar2Sira[a] gets
+        /// element sayaclar2Eleman[a]. For a = 1, both lists use position 7, with elements 1 and 3.
         /// </summary>
-        private readonly int[] arr1 = { 0, 7 };
-        private readonly int[] arr2 = { 0, 7 };
-        private readonly int[] dbl1 = { 0, 1 };
-        private readonly int[] dbl2 = { 2, 3 };
+        private readonly int[] sayaclar1Sira = { 0, 7 };
+        private readonly int[] sayaclar2Sira = { 0, 7 };
+        private readonly int[] sayaclar1Eleman = { 0, 1 };
+        private readonly int[] sayaclar2Eleman = { 2, 3 };
 
         public MainWindow()
         {
@@ -578,26 +578,26 @@ namespace PowersaveII
                     if (h.Tip == "float")
                     {
                         double tmpD = h.doubleDeger;
-                        string pr5 = "M" + h.BirimDefault;
-                        string es = "k" + h.BirimDefault;
-                        string tmppr = h.BirimDefault;
+                        string megaBirim = "M" + h.BirimDefault;
+                        string kiloBirim = "k" + h.BirimDefault;
+                        string birim = h.BirimDefault;
 
-                        if (tmppr != "" && tmppr != "%" && tmppr != "-" && h.ReadWriteDurum != "RW")
+                        if (birim != "" && birim != "%" && birim != "-" && h.ReadWriteDurum != "RW")
                         {
                             if (h.doubleDeger > 999999 || h.doubleDeger < -999999)
                             {
                                 tmpD = h.doubleDeger / 1000000;
-                                h.Birim = pr5;
+                                h.Birim = megaBirim;
                             }
                             else if (h.doubleDeger > 999 || h.doubleDeger < -999)
                             {
                                 tmpD = h.doubleDeger / 1000;
-                                h.Birim = es;
+                                h.Birim = kiloBirim;
                             }
                             else
                             {
                                 tmpD = h.doubleDeger;
-                                h.Birim = tmppr;
+                                h.Birim = birim;
                             }
                         }
                         h.Deger = string.Format(ci, "{0:#,0.0}", tmpD);
@@ -1347,31 +1347,31 @@ namespace PowersaveII
                         {
                             d.doubleDeger = rwd.floatRegs[d.Adres];
                             tmpD = d.doubleDeger;
-                            string pr5 = "M" + sOld;
-                            string es = "k" + sOld;
-                            string tmppr = sOld;
+                            string megaBirim = "M" + sOld;
+                            string kiloBirim = "k" + sOld;
+                            string birim = sOld;
 
                             // A magnitude above 999,999 is divided by 1,000,000 and gets an M
                             // prefix, and one above 999 is divided by 1,000 and gets a k prefix.
                             // With base W, 1,234,567 shows as 1.2 MW and 1,500 as 1.5 kW in en-US.
                             // Empty, % and - units and RW cells keep the raw value and their
                             // current Birim.
-                            if (tmppr != "" && tmppr != "%" && tmppr != "-" && d.ReadWriteDurum != "RW")
+                            if (birim != "" && birim != "%" && birim != "-" && d.ReadWriteDurum != "RW")
                             {
                                 if (d.doubleDeger > 999999 || d.doubleDeger < -999999)
                                 {
                                     tmpD = d.doubleDeger / 1000000;
-                                    d.Birim = pr5;
+                                    d.Birim = megaBirim;
                                 }
                                 else if (d.doubleDeger > 999 || d.doubleDeger < -999)
                                 {
                                     tmpD = d.doubleDeger / 1000;
-                                    d.Birim = es;
+                                    d.Birim = kiloBirim;
                                 }
                                 else
                                 {
                                     tmpD = d.doubleDeger;
-                                    d.Birim = tmppr;
+                                    d.Birim = birim;
                                 }
                             }
                             d.Deger = string.Format(ci, "{0:#,0.0}", tmpD);
@@ -1804,13 +1804,13 @@ namespace PowersaveII
                     i++;
                 }));
             }
-            var tmp = Utils.VersiyonGetir(this);
+            var versiyon = Utils.VersiyonGetir(this);
             //Versiyon üzerinden Cosfi ekran güncellemeleri
-            Metodlar.CosfiVersiyonKontrol(tmp, setWin, ci, rm, asm);
+            Metodlar.CosfiVersiyonKontrol(versiyon, setWin, ci, rm, asm);
             DilDegistirHucre(setWin.lvTemelAyarlar3, ci);
 
             //Versiyon üzerinden dil ekran güncellemeleri
-            Metodlar.DilListeKontrol(tmp, setWin, ci, rm, asm);
+            Metodlar.DilListeKontrol(versiyon, setWin, ci, rm, asm);
 
             uiDispatcher.Invoke((Action)(() => { setWin.AyarlarEkranTazele(); }));
 
@@ -2784,9 +2784,9 @@ namespace PowersaveII
 
                         for (int a = 0; a <= 1; a++)
                         {
-                            lvSayaclar1.Items.MoveCurrentToPosition(arr1[a]);
+                            lvSayaclar1.Items.MoveCurrentToPosition(sayaclar1Sira[a]);
                             h1 = (Hucre)lvSayaclar1.Items.CurrentItem;
-                            h1.doubleDeger = rwd.doubleRegs.ElementAt(dbl1[a]).Value;
+                            h1.doubleDeger = rwd.doubleRegs.ElementAt(sayaclar1Eleman[a]).Value;
 
                             // A value above 5e10 ends the pass as a failed read, and the cell
                             // keeps its earlier text.
@@ -2799,9 +2799,9 @@ namespace PowersaveII
                                 h1.Deger = string.Format(ci, "{0:#,0.0}", h1.doubleDeger);
                             }
 
-                            lvSayaclar2.Items.MoveCurrentToPosition(arr2[a]);
+                            lvSayaclar2.Items.MoveCurrentToPosition(sayaclar2Sira[a]);
                             h2 = (Hucre)lvSayaclar2.Items.CurrentItem;
-                            h2.doubleDeger = rwd.doubleRegs.ElementAt(dbl2[a]).Value;
+                            h2.doubleDeger = rwd.doubleRegs.ElementAt(sayaclar2Eleman[a]).Value;
 
                             if (h2.doubleDeger > 5e10)
                             {

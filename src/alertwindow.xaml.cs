@@ -28,20 +28,20 @@ namespace PowersaveII
             lblAlertTitle.Content = rm.GetString("lblAlertTitle", ci);
             btnOK.Content = rm.GetString("btnOK", ci);
 
-            int ms = 0;
+            int bolen = 0;
             // Owner must be set before showing. The part after the first dot of its string form is
             // compared, e.g. "PowersaveII.MainWindow".
             string[] owner = Owner.ToString().Split('.');
             if(owner[1] == "MainWindow" || owner[1] == "setWindow")
             {
-                ms = 4;
+                bolen = 4;
             }
             else
-                ms = 2;
+                bolen = 2;
             // Divisor 2 centres the dialog on the owner. With Height 200 the top edge sits 100
             // above the owner's centre for 2, but only 50 above for 4.
-            this.Top = Owner.Top+(Owner.Height/2) -(this.Height/ms);
-            this.Left = Owner.Left + (Owner.Width / 2) - (this.Width/ms);
+            this.Top = Owner.Top+(Owner.Height/2) -(this.Height/bolen);
+            this.Left = Owner.Left + (Owner.Width / 2) - (this.Width/bolen);
         }
 
         private void lblAlertTitle_MouseDown(object sender, MouseButtonEventArgs e)

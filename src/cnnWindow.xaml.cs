@@ -60,13 +60,13 @@ namespace PowersaveII
             // with "PowersaveII.". A divisor of 2 would centre the window on the owner; a larger
             // one moves it down and right. Example: an owner at Top 0 with Height 800 and this
             // Height 360 gives 400 - 360/2.75 ≈ 269, but 400 - 360/1.9 ≈ 211.
-            string[] asd = Owner.ToString().Split('.');
-            if (asd[1] == "MainWindow")
+            string[] splOwner = Owner.ToString().Split('.');
+            if (splOwner[1] == "MainWindow")
                 bolen = 2.75f;
             else
                 bolen = 1.9f;
 
-            //// Pencerenin açýlacaðý yeri belirle
+            //// Pencerenin açılacağı yeri belirle
             this.Top = Owner.Top + Owner.Height / 2 - this.Height / bolen;
             this.Left = Owner.Left + Owner.Width / 2 - this.Width / bolen;
 
@@ -433,7 +433,7 @@ namespace PowersaveII
         }
         private void txtDegisti(object sender, TextChangedEventArgs e)
         {
-            TextBox cc = (TextBox)sender;
+            TextBox textbox = (TextBox)sender;
             if (ChangeCheck())
                 DuzenleIptalYap(true);
             else
@@ -441,7 +441,7 @@ namespace PowersaveII
 
             // Places the caret after the last character, so typing continues at the end even after
             // the text was rewritten.
-            cc.Select(cc.Text.Length, 1);
+            textbox.Select(textbox.Text.Length, 1);
         }
         private void txtTusBasildi(object sender, KeyEventArgs e)
         {

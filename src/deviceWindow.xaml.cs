@@ -265,12 +265,12 @@ namespace PowersaveII
             // The first integer register holds the model code, looked up as text.
             string strModel = kvp.Value.ToString();
 
-            int g = Metodlar.modelSiraGetir(strModel);
+            int sira = Metodlar.modelSiraGetir(strModel);
 
-            if (g > -1)
+            if (sira > -1)
             {
                 // Setting the index fires Liste_Degisti, which updates the image and the buttons.
-                lstModel.SelectedIndex = g;
+                lstModel.SelectedIndex = sira;
 
                 return true;
             }

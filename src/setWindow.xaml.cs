@@ -142,30 +142,30 @@ namespace PowersaveII
             string value = string.Empty;
 
             yaz.WriteStartElement(Header);
-            foreach (Hucre correct in lv.Items)
+            foreach (Hucre hucre in lv.Items)
             {
-                if ((correct.Adres == Utils.strAdres(Sabitler.SIFRE_ADRESI)) &&
-                    (correct.Deger == Sabitler.SIFRE_MASKE))
+                if ((hucre.Adres == Utils.strAdres(Sabitler.SIFRE_ADRESI)) &&
+                    (hucre.Deger == Sabitler.SIFRE_MASKE))
                 {
                     continue;
                 }
-                if ((correct.ReadWrite == false) ||
-                    (correct.Adres == Utils.strAdres(Sabitler.BAUDRATE_ADRES)) ||
-                    (correct.Adres == Utils.strAdres(Sabitler.KOLE_ID_ADRES)))
+                if ((hucre.ReadWrite == false) ||
+                    (hucre.Adres == Utils.strAdres(Sabitler.BAUDRATE_ADRES)) ||
+                    (hucre.Adres == Utils.strAdres(Sabitler.KOLE_ID_ADRES)))
                 {
                     continue;
                 }
 
                 yaz.WriteStartElement("Cell");
-                yaz.WriteElementString("Adres", correct.Adres);
+                yaz.WriteElementString("Adres", hucre.Adres);
 
-                if (correct.Tip == "combo")
+                if (hucre.Tip == "combo")
                 {
-                    yaz.WriteElementString("Deger", correct.ComboDeger.ToString());
+                    yaz.WriteElementString("Deger", hucre.ComboDeger.ToString());
                 }
                 else
                 {
-                    value = correct.Deger;
+                    value = hucre.Deger;
                     value = value.Replace(ci.NumberFormat.NumberGroupSeparator, "");
                     value = value.Replace(ci.NumberFormat.NumberDecimalSeparator, sysci.NumberFormat.NumberDecimalSeparator);
                     yaz.WriteElementString("Deger", value);
@@ -183,53 +183,53 @@ namespace PowersaveII
             XmlNodeList cells = xml.SelectNodes(xpath);
             foreach (XmlNode cell in cells)
             {
-                foreach (Hucre correct in lv.Items)
+                foreach (Hucre hucre in lv.Items)
                 {
-                    if ((correct.ReadWrite == true) && (cell["Adres"].InnerText == correct.Adres))
+                    if ((hucre.ReadWrite == true) && (cell["Adres"].InnerText == hucre.Adres))
                     {
                         sval2 = cell["Deger"].InnerText;
                         sval1 = sval2;
                         sval1 = sval1.Replace(".", sysci.NumberFormat.NumberDecimalSeparator);
                         sval1 = sval1.Replace(",", sysci.NumberFormat.NumberDecimalSeparator);
-                        if (correct.Tip == "float")
+                        if (hucre.Tip == "float")
                         {
                             val2 = Convert.ToSingle(sval1);
-                            correct.Deger = string.Format(ci, "{0:#,0.0}", val2);
-                            correct.editDeger = val2;
+                            hucre.Deger = string.Format(ci, "{0:#,0.0}", val2);
+                            hucre.editDeger = val2;
                         }
-                        else if (correct.Tip == "float2")
+                        else if (hucre.Tip == "float2")
                         {
                             val2 = Convert.ToSingle(sval1);
-                            correct.Deger = string.Format(ci, "{0:#,0.00}", val2);
-                            correct.editDeger = val2;
+                            hucre.Deger = string.Format(ci, "{0:#,0.00}", val2);
+                            hucre.editDeger = val2;
                         }
-                        else if (correct.Tip == "float3")
+                        else if (hucre.Tip == "float3")
                         {
                             val2 = Convert.ToSingle(sval1);
-                            correct.Deger = string.Format(ci, "{0:#,0.000}", val2);
-                            correct.editDeger = val2;
+                            hucre.Deger = string.Format(ci, "{0:#,0.000}", val2);
+                            hucre.editDeger = val2;
                         }
-                        else if ((correct.Tip == "integer") || (correct.Tip == "ctr"))
+                        else if ((hucre.Tip == "integer") || (hucre.Tip == "ctr"))
                         {
                             val2 = Convert.ToDouble(sval2);
-                            correct.Deger = string.Format(ci, "{0:#,0}", val2);
-                            correct.editDeger = val2;
+                            hucre.Deger = string.Format(ci, "{0:#,0}", val2);
+                            hucre.editDeger = val2;
                         }
-                        else if (correct.Tip == "counter")
+                        else if (hucre.Tip == "counter")
                         {
                             val2 = Convert.ToDouble(sval1);
-                            correct.Deger = string.Format(ci, "{0:#,0.0}", val2);
-                            correct.editDeger = val2;
+                            hucre.Deger = string.Format(ci, "{0:#,0.0}", val2);
+                            hucre.editDeger = val2;
                         }
-                        else if (correct.Tip == "combo")
+                        else if (hucre.Tip == "combo")
                         {
-                            correct.ComboDeger = Convert.ToSingle(sval2);
-                            ComboDegerGetir(correct, lv);
+                            hucre.ComboDeger = Convert.ToSingle(sval2);
+                            ComboDegerGetir(hucre, lv);
                         }
-                        else if (correct.Tip == "string")
+                        else if (hucre.Tip == "string")
                         {
-                            correct.Deger = sval2;
-                            correct.stringEditDeger = sval2;
+                            hucre.Deger = sval2;
+                            hucre.stringEditDeger = sval2;
                         }
                     }
                 }
@@ -238,50 +238,50 @@ namespace PowersaveII
 
         public void FillCancelChanges(ListView lv)
         {
-            foreach (Hucre correct in lv.Items)
+            foreach (Hucre hucre in lv.Items)
             {
-                if (correct.Tip == "float")
+                if (hucre.Tip == "float")
                 {
-                    correct.Deger = string.Format(ci, "{0:#,0.0}", correct.doubleDeger);
-                    correct.editDeger = correct.doubleDeger;
+                    hucre.Deger = string.Format(ci, "{0:#,0.0}", hucre.doubleDeger);
+                    hucre.editDeger = hucre.doubleDeger;
                 }
-                else if (correct.Tip == "float2")
+                else if (hucre.Tip == "float2")
                 {
-                    correct.Deger = string.Format(ci, "{0:#,0.00}", correct.doubleDeger);
-                    correct.editDeger = correct.doubleDeger;
+                    hucre.Deger = string.Format(ci, "{0:#,0.00}", hucre.doubleDeger);
+                    hucre.editDeger = hucre.doubleDeger;
                 }
-                else if (correct.Tip == "float3")
+                else if (hucre.Tip == "float3")
                 {
-                    correct.Deger = string.Format(ci, "{0:#,0.000}", correct.doubleDeger);
-                    correct.editDeger = correct.doubleDeger;
+                    hucre.Deger = string.Format(ci, "{0:#,0.000}", hucre.doubleDeger);
+                    hucre.editDeger = hucre.doubleDeger;
                 }
-                else if ((correct.Tip == "integer") || (correct.Tip == "ctr"))
+                else if ((hucre.Tip == "integer") || (hucre.Tip == "ctr"))
                 {
-                    if ((correct.Adres == Utils.strAdres(Sabitler.SIFRE_ADRESI)) &&
-                        (correct.doubleDeger == Sabitler.SIFRE_DEGERI))
+                    if ((hucre.Adres == Utils.strAdres(Sabitler.SIFRE_ADRESI)) &&
+                        (hucre.doubleDeger == Sabitler.SIFRE_DEGERI))
                     {
-                        correct.Deger = Sabitler.SIFRE_MASKE;
+                        hucre.Deger = Sabitler.SIFRE_MASKE;
                     }
                     else
                     {
-                        correct.Deger = string.Format(ci, "{0:#,0}", correct.doubleDeger);
-                        correct.editDeger = correct.doubleDeger;
+                        hucre.Deger = string.Format(ci, "{0:#,0}", hucre.doubleDeger);
+                        hucre.editDeger = hucre.doubleDeger;
                     }
                 }
-                else if (correct.Tip == "string")
+                else if (hucre.Tip == "string")
                 {
-                    correct.Deger = correct.stringDeger;
-                    correct.stringEditDeger = correct.stringDeger;
+                    hucre.Deger = hucre.stringDeger;
+                    hucre.stringEditDeger = hucre.stringDeger;
                 }
-                else if (correct.Tip == "counter")
+                else if (hucre.Tip == "counter")
                 {
-                    correct.Deger = string.Format(ci, "{0:#,0.0}", correct.doubleDeger);
-                    correct.editDeger = correct.doubleDeger;
+                    hucre.Deger = string.Format(ci, "{0:#,0.0}", hucre.doubleDeger);
+                    hucre.editDeger = hucre.doubleDeger;
                 }
-                else if (correct.Tip == "combo")
+                else if (hucre.Tip == "combo")
                 {
-                    correct.ComboDeger = correct.doubleDeger;
-                    ComboDegerGetir(correct, lv);
+                    hucre.ComboDeger = hucre.doubleDeger;
+                    ComboDegerGetir(hucre, lv);
                 }
             }
         }
@@ -586,10 +586,10 @@ namespace PowersaveII
                 i++;
                 if (i > lv.Items.Count - 1)
                     i = 0;
-                Hucre correct = (Hucre)lv.Items[i];
-                if (correct.ReadWrite == false)
+                Hucre hucre = (Hucre)lv.Items[i];
+                if (hucre.ReadWrite == false)
                 {
-                    while (correct.ReadWrite == false)
+                    while (hucre.ReadWrite == false)
                     {
                         i++;
                         if (i > lv.Items.Count - 1)
@@ -597,7 +597,7 @@ namespace PowersaveII
                             lv.SelectedIndex = 0;
                             return;
                         }
-                        correct = (Hucre)lv.Items[i];
+                        hucre = (Hucre)lv.Items[i];
                     }
                     lv.SelectedIndex = i;
                 }
@@ -779,10 +779,10 @@ namespace PowersaveII
                 i++;
                 if (i > lv.Items.Count - 1)
                     i = 0;
-                Hucre correct = (Hucre)lv.Items[i];
-                if (correct.ReadWrite == false)
+                Hucre hucre = (Hucre)lv.Items[i];
+                if (hucre.ReadWrite == false)
                 {
-                    while (correct.ReadWrite == false)
+                    while (hucre.ReadWrite == false)
                     {
                         i++;
                         if (i > lv.Items.Count - 1)
@@ -790,7 +790,7 @@ namespace PowersaveII
                             lv.SelectedIndex = 0;
                             return;
                         }
-                        correct = (Hucre)lv.Items[i];
+                        hucre = (Hucre)lv.Items[i];
                     }
                     lv.SelectedIndex = i;
                 }
@@ -2036,31 +2036,31 @@ namespace PowersaveII
             string strval;
             bool yaz = false;
 
-            foreach (Hucre correct in lv.Items)
+            foreach (Hucre hucre in lv.Items)
             {
-                if (correct.ReadWriteDurum == "RW")
+                if (hucre.ReadWriteDurum == "RW")
                 {
-                    writeadr = (Convert.ToInt32(correct.Adres)) - 40001;
+                    writeadr = (Convert.ToInt32(hucre.Adres)) - 40001;
                     writeadrushort = Convert.ToUInt16(writeadr);
-                    if (correct.Deger == "")
+                    if (hucre.Deger == "")
                     {
                         return false;
                     }
-                    if ((correct.Adres == Utils.strAdres(Sabitler.SIFRE_ADRESI)) &&
-                        (correct.Deger == Sabitler.SIFRE_MASKE))
+                    if ((hucre.Adres == Utils.strAdres(Sabitler.SIFRE_ADRESI)) &&
+                        (hucre.Deger == Sabitler.SIFRE_MASKE))
                     {
                         continue;
                     }
 
-                    strval = correct.Deger;
+                    strval = hucre.Deger;
                     strval = strval.Replace(ci.NumberFormat.NumberGroupSeparator, "");
                     strval = strval.Replace(ci.NumberFormat.NumberDecimalSeparator, sysci.NumberFormat.NumberDecimalSeparator);
 
-                    if ((correct.Tip == "float") || (correct.Tip == "float2") || (correct.Tip == "float3") || (correct.Tip == "ctr"))
+                    if ((hucre.Tip == "float") || (hucre.Tip == "float2") || (hucre.Tip == "float3") || (hucre.Tip == "ctr"))
                     {
                         float fval1;
                         fval1 = Convert.ToSingle(strval);
-                        if (fval1 != correct.doubleDeger)
+                        if (fval1 != hucre.doubleDeger)
                         {
                             float[] input = { fval1 };
                             byte[] inputbyte = new byte[4];
@@ -2069,27 +2069,27 @@ namespace PowersaveII
                             yaz = true;
                         }
                     }
-                    else if (correct.Tip == "integer")
+                    else if (hucre.Tip == "integer")
                     {
                         double dval1;
                         dval1 = Convert.ToDouble(strval);
-                        if (dval1 != correct.doubleDeger)
+                        if (dval1 != hucre.doubleDeger)
                         {
                             intregdata = Convert.ToUInt32(strval);
                             yaz = true;
                         }
                     }
-                    else if (correct.Tip == "string")
+                    else if (hucre.Tip == "string")
                     {
-                        if (correct.Deger != correct.stringDeger)
+                        if (hucre.Deger != hucre.stringDeger)
                             yaz = true;
                     }
-                    else if (correct.Tip == "counter")
+                    else if (hucre.Tip == "counter")
                     {
                         float fval1;
                         float fval2;
                         fval1 = Convert.ToSingle(strval);
-                        fval2 = Convert.ToSingle(correct.doubleDeger);
+                        fval2 = Convert.ToSingle(hucre.doubleDeger);
                         if (fval1 != fval2)
                         {
                             float[] input = { fval1 };
@@ -2099,11 +2099,11 @@ namespace PowersaveII
                             yaz = true;
                         }
                     }
-                    else if (correct.Tip == "combo")
+                    else if (hucre.Tip == "combo")
                     {
-                        if (correct.ComboDeger != correct.doubleDeger)
+                        if (hucre.ComboDeger != hucre.doubleDeger)
                         {
-                            intregdata = Convert.ToUInt32(correct.ComboDeger);
+                            intregdata = Convert.ToUInt32(hucre.ComboDeger);
                             yaz = true;
                         }
                     }
@@ -2111,9 +2111,9 @@ namespace PowersaveII
                     {
                         if (yaz == true)
                         {
-                            if (correct.Tip == "string")
+                            if (hucre.Tip == "string")
                             {
-                                if (!mWin.rwd.WriteRegistersString(writeadrushort, correct.Deger))
+                                if (!mWin.rwd.WriteRegistersString(writeadrushort, hucre.Deger))
                                     throw new Exception();
                             }
                             else
