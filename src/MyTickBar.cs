@@ -44,10 +44,9 @@ namespace PowersaveII
 
                 foreach (double item in Ticks)
                 {
-                    double d = (double)item;
                     // Ticks must be whole numbers so the text is "0".."7"; a fractional tick would
                     // make int.Parse throw below.
-                    Ts[k] = d.ToString();
+                    Ts[k] = item.ToString();
                     k++;
                 }
 
@@ -90,8 +89,7 @@ namespace PowersaveII
 
                 foreach (double item in Ticks)
                 {
-                    double d = (double)item;
-                    Ts[k] = d.ToString();
+                    Ts[k] = item.ToString();
                     k++;
                 }
 

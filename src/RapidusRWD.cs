@@ -286,8 +286,7 @@ namespace PowersaveII
             temp[1] = (ushort)(val); 
             if (Data.tcpSettings.cnnTCP)
             {
-                var buffer = new byte[4];
-                buffer = BitConverter.GetBytes(val);
+                var buffer = BitConverter.GetBytes(val);
                 // TCP takes the same value as big-endian bytes, so 0x00010002 is sent as 00 01 00
                 // 02, matching the two-register serial write.
                 Array.Reverse(buffer);
@@ -580,8 +579,7 @@ namespace PowersaveII
             if (Data.tcpSettings.cnnTCP)
             {
                 uint sonuc = ((uint)temp[0]) << 16 | (temp[1]);
-                var buffer = new byte[4];
-                buffer = BitConverter.GetBytes(sonuc);
+                var buffer = BitConverter.GetBytes(sonuc);
                 Array.Reverse(buffer);
                 ushort transID = 5;
                 sw.Start();

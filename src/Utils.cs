@@ -24,9 +24,7 @@ namespace PowersaveII
 
                 for (int i = 0; i < hexString.Length; i += 2)
                 {
-                    string hs = string.Empty;
-
-                    hs = hexString.Substring(i, 2);
+                    string hs = hexString.Substring(i, 2);
                     uint decval = System.Convert.ToUInt32(hs, 16);
                     if (decval > 0)
                     {
@@ -72,8 +70,7 @@ namespace PowersaveII
             byte[] tempBytes = new byte[4] { b1, b2, b3, b4 };
             if (BitConverter.IsLittleEndian)
                 Array.Reverse(tempBytes);
-            uint temp = BitConverter.ToUInt32(tempBytes, 0);
-            return temp;
+            return BitConverter.ToUInt32(tempBytes, 0);
         }
 
         public static float VersiyonGetir(MainWindow mWin)

@@ -101,7 +101,7 @@ namespace PowersaveII
                     Array modelAdresleri = Enum.GetValues(typeof(Data.MODEL_ADRESLERI));
                     foreach (int adres in modelAdresleri)
                     {
-                        if (ModelGetir((ushort)Convert.ToUInt16(adres)))
+                        if (ModelGetir(Convert.ToUInt16(adres)))
                         {
                             w.Close();
                             mWin.CloseCnnTCP();
@@ -140,7 +140,7 @@ namespace PowersaveII
                     Array modelAdresleri = Enum.GetValues(typeof(Data.MODEL_ADRESLERI));
                     foreach (int adres in modelAdresleri)
                     {
-                        if (ModelGetir((ushort)Convert.ToUInt16(adres)))
+                        if (ModelGetir(Convert.ToUInt16(adres)))
                         {
                             w.Close();
                             mWin.CloseCnn();

@@ -75,7 +75,7 @@ namespace PowersaveII
                 // An address of 0 or below means no read is made, and the labels keep "-".
                 if (OzelDurumlar.Sabitler.INFO1_ADRES > 0)
                 {
-                    mWin.rwd.ReadDefaultSettings((ushort)OzelDurumlar.Sabitler.INFO1_ADRES, 2);
+                    mWin.rwd.ReadDefaultSettings(OzelDurumlar.Sabitler.INFO1_ADRES, 2);
 
                     // Only floatRegs is checked, but later steps index intRegs as well. The same
                     // read must fill both.
@@ -92,7 +92,7 @@ namespace PowersaveII
 
                 if (OzelDurumlar.Sabitler.INFO2_ADRES > 0)
                 {
-                	mWin.rwd.ReadDefaultSettings((ushort) OzelDurumlar.Sabitler.INFO2_ADRES, 4);
+                	mWin.rwd.ReadDefaultSettings(OzelDurumlar.Sabitler.INFO2_ADRES, 4);
 
                 	if (mWin.rwd.floatRegs.Count != 0) {
                 		lblSerialValue.Content = "-";
@@ -128,7 +128,7 @@ namespace PowersaveII
                 {
                     // Six registers: temperature at float 0, battery at float 1 and the clock at
                     // int 2.
-                    mWin.rwd.ReadDefaultSettings((ushort)OzelDurumlar.Sabitler.INFO1_ADRES, 6);
+                    mWin.rwd.ReadDefaultSettings(OzelDurumlar.Sabitler.INFO1_ADRES, 6);
 
                     if (mWin.rwd.floatRegs.Count != 0)
                     {
@@ -155,7 +155,7 @@ namespace PowersaveII
 
                 if (OzelDurumlar.Sabitler.INFO2_ADRES > 0)
                 {
-                    mWin.rwd.ReadDefaultSettings((ushort)OzelDurumlar.Sabitler.INFO2_ADRES, 6);
+                    mWin.rwd.ReadDefaultSettings(OzelDurumlar.Sabitler.INFO2_ADRES, 6);
 
                     if (mWin.rwd.floatRegs.Count != 0)
                     {

@@ -97,7 +97,6 @@ namespace PowersaveII
 
         private void ModelXMLYaz(XmlTextWriter yaz, string Header)
         {
-            string cvrm = string.Empty;
             yaz.WriteStartElement(Header);
             yaz.WriteStartElement("Cell");
             yaz.WriteElementString("Model", Data.portSettings.deviceModel);
@@ -118,7 +117,6 @@ namespace PowersaveII
 
         private void DilXMLYaz(XmlTextWriter yaz, string Header)
         {
-            string cvrm = string.Empty;
             yaz.WriteStartElement(Header);
             yaz.WriteStartElement("Cell");
             yaz.WriteElementString("Dil", sysci.Name);

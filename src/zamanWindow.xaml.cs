@@ -302,7 +302,7 @@ namespace PowersaveII
             {
                 // Invalid combinations such as 31 February make this constructor throw
                 // ArgumentOutOfRangeException, handled below.
-                DateTime zaman = new DateTime((int)this.numYil.Value, (int)this.numAy.Value, (int)this.numGun.Value, (int)this.numSaat.Value, (int)this.numDakika.Value, (int)this.numSaniye.Value);
+                DateTime zaman = new DateTime(this.numYil.Value, this.numAy.Value, this.numGun.Value, this.numSaat.Value, this.numDakika.Value, this.numSaniye.Value);
 
                 DateTime time1970 = new DateTime(1970, 1, 1, 0, 0, 0, 0, DateTimeKind.Local);
 
